@@ -283,6 +283,7 @@ public class CityUIManager : MonoBehaviour {
 			// Async progress stops at 0.9 until activation, so dividing by 0.9 maps it to 0..1;
 			// for example, 0.45 gives 0.5.
 			float progress = Mathf.Clamp01 (async.progress / 0.9f);
+			loadingBar.fillAmount = progress;
 			yield return null;
 		}
 

@@ -274,6 +274,7 @@ public class GUIManager : MonoBehaviour {
 			// Async progress stops at 0.9 until activation, so dividing by 0.9 gives a 0..1 fill;
 			// for example, 0.45 gives 0.5.
 			float progress = Mathf.Clamp01 (async.progress / 0.9f);
+			loadingBar.fillAmount = progress;
 			yield return null;
 		}
 

@@ -69,7 +69,7 @@ public class GameController : MonoBehaviour
 			// For example, timer 125.4 gives 2 minutes and 5 seconds, shown as "02" and "05".
 			timerMin = Mathf.Floor(timer / 60);
 
-			// Rounding can give 60 for a timer like 59.6, which then shows as "060".
+			// Rounding can give 60 for a timer like 59.6; the check below then shows "59".
 			timerSec = Mathf.RoundToInt(timer % 60);
 
 			if (timerMin < 10)
@@ -88,6 +88,11 @@ public class GameController : MonoBehaviour
 			else
 			{
 				uiManager.timerSecText.text = timerSec.ToString("f0");
+			}
+
+			if (timerSec == 60)
+			{
+				uiManager.timerSecText.text = "59";
 			}
 
 			timer = timer - Time.deltaTime;
