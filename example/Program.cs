@@ -52,7 +52,7 @@ public static class Program
 	}
 
 	/// <summary>What a UI button does: calls the public method of the scene's behaviour that has it.</summary>
-	static void Click (string method, string arg)
+	public static void Click (string method, string arg = "")
 	{
 		foreach (var script in Engine.Objects.Where (g => g.activeInHierarchy).SelectMany (g => g.GetComponents<MonoBehaviour> ()))
 		{

@@ -200,9 +200,9 @@ public static class Scenes
 			};
 		}
 		float finish = 100 * (stops + 1);
-		drop.finishStop = Box (Make ("Finish", null, 20, finish, "Finish", false), 10, 12, true);
+		drop.finishStop = Box (Make ("Finish", null, 0, finish, "Finish", false), 10, 12, true);
 		drop.finishRoute = Make ("Finish Route", active: false);
-		drop.finishPassengers = People ("Finish Passenger", null, 25, finish, 3, false);
+		drop.finishPassengers = People ("Finish Passenger", null, 5, finish, 3, false);
 		drop.navArrow = Make ("Nav Arrow", bus, 0, 6);
 		Box (Make ("Barrier", null, -30, 50), 4, 2, false);
 	}
