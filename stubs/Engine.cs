@@ -90,7 +90,7 @@ namespace UnityEngine
 				invokes.Remove (i);
 				Call (i.owner, i.method);
 			}
-			foreach (var r in routines.Where (r => r.frame < frame && running.Contains (r.owner) && (r.waiting == null || !r.waiting ())).ToList ())
+			foreach (var r in routines.Where (r => r.frame < frame && running.Contains (r.owner) && r.until <= now).ToList ())
 			{
 				r.Step ();
 			}
@@ -151,13 +151,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A running coroutine: waits a frame on null, scaled seconds on WaitForSeconds, or a load.
+	/// A running coroutine: waits a frame on null, or scaled seconds on WaitForSeconds.
 	/// </summary>
 	class Routine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator body;
-		internal Func<bool> waiting;
+		internal double until;
 		internal int frame;
 
 		internal void Step ()
@@ -168,9 +168,7 @@ namespace UnityEngine
 				Engine.routines.Remove (this);
 				return;
 			}
-			double until = Engine.now + ((body.Current as WaitForSeconds)?.seconds ?? 0);
-			var load = body.Current as AsyncOperation;
-			waiting = () => Engine.now < until || (load != null && !load.isDone);
+			until = Engine.now + ((body.Current as WaitForSeconds)?.seconds ?? 0);
 		}
 	}
 

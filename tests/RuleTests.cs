@@ -111,7 +111,7 @@ public class RuleTests : Play
 		Drive (0, 700, 1);
 		Wait (7);
 		Assert.True (Find<CityUIManager> ().lvlCompletePanel.activeSelf);
-		Assert.Empty (new[] { 3, 4, 5, 6, 7 }.Where (i => PlayerPrefs.GetInt ("Level" + i + "Unlocked") + PlayerPrefs.GetInt ("CityLevel" + (i - 1) + "Unlocked") > 0));
+		Assert.DoesNotContain (new[] { 3, 4, 5, 6, 7 }, i => PlayerPrefs.GetInt ("Level" + i + "Unlocked") + PlayerPrefs.GetInt ("CityLevel" + (i - 1) + "Unlocked") > 0);
 	}
 
 	[Theory]
