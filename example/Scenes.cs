@@ -93,24 +93,24 @@ public static class Scenes
 	}
 
 	/// <summary>The bus facing +Z at the origin, its cameras and sounds, and T, the screen and dashboard.</summary>
-	static T Bus<T> (out GameObject bus, Action<T, GameObject> fill) where T : MonoBehaviour
+	static T Bus<T> (Action<T, GameObject> fill) where T : MonoBehaviour
 	{
-		bus = Box (Make ("Bus"), 2.5f, 10, true);
+		var bus = Box (Make ("Bus"), 2.5f, 10, true);
 		bus.AddComponent<RCC_CarControllerV3> ();
 		bus.AddComponent<Rigidbody> ();
 		Make ("Main Camera", bus, 0, -12, "MainCamera").AddComponent<Camera> ();
 		Make ("Bus Camera", bus, 3, 6, "BusCam").AddComponent<Camera> ();
 		var ui = bus.AddComponent<T> ();
 		var canvas = Make ("Canvas");
-		var fields = typeof (T);
-		fields.GetField ("allAudioSources").SetValue (ui, Make ("Bus Sounds", bus, tag: "AudioSources"));
-		fields.GetField ("engineBox").SetValue (ui, bus);
-		fields.GetField ("engineOff").SetValue (ui, Make ("engineOff", canvas, active: false));
-		fields.GetField ("gearBox").SetValue (ui, Make ("gearBox", canvas).AddComponent<RCC_UIDashboardButton> ().gameObject);
+		void Set (string field, GameObject value) => typeof (T).GetField (field).SetValue (ui, value);
+		Set ("allAudioSources", Make ("Bus Sounds", bus, tag: "AudioSources"));
+		Set ("engineBox", bus);
+		Set ("engineOff", Make ("engineOff", canvas, active: false));
+		Set ("gearBox", Make ("gearBox", canvas).AddComponent<RCC_UIDashboardButton> ().gameObject);
 		var fade = Make ("fadeInScreen", canvas);
 		fade.AddComponent<Animation> ();
 		fade.AddComponent<CanvasGroup> ();
-		fields.GetField ("fadeInScreen").SetValue (ui, fade);
+		Set ("fadeInScreen", fade);
 		fill (ui, canvas);
 		Wire (ui, canvas);
 		return ui;
@@ -119,7 +119,7 @@ public static class Scenes
 	/// <summary>LevelSelection and Free Ride (n = 0), or Level2 to Level7.</summary>
 	static void Level (int n)
 	{
-		var ui = Bus<GUIManager> (out var bus, (gui, canvas) =>
+		var ui = Bus<GUIManager> ((gui, canvas) =>
 		{
 			gui.modeSelectionPanel = Make ("modeSelectionPanel", canvas);
 			gui.modeSelectionPanel.AddComponent<Animation> ();
@@ -129,6 +129,7 @@ public static class Scenes
 			gui.lvlSelectionPanelWithinCity = Make ("lvlSelectionPanelWithinCity", gui.modeSelectionPanel, active: false);
 			gui.backButton = Make ("backButton", gui.modeSelectionPanel, active: false);
 		});
+		var bus = ui.gameObject;
 		var levels = bus.AddComponent<LevelManager> ();
 		levels.uiManager = ui;
 		levels.lockButtons = Enumerable.Range (3, 5).Select (i => Make ("Level" + i + " Lock", ui.lvlSelectionPanelCityToCity)).ToArray ();
@@ -157,7 +158,8 @@ public static class Scenes
 	/// <summary>CityLevel1 to CityLevel5, with n + 1 stops on the right of the road and a barrier on the left.</summary>
 	static void CityLevel (int n)
 	{
-		var ui = Bus<CityUIManager> (out var bus, (city, canvas) => city.wrongParking = Make ("wrongParking", canvas, active: false));
+		var ui = Bus<CityUIManager> ((city, canvas) => city.wrongParking = Make ("wrongParking", canvas, active: false));
+		var bus = ui.gameObject;
 		ui.moodIamge.sprite = ui.happyMood;
 		var manager = bus.AddComponent<BusManager> ();
 		manager.timer = 120 + 60 * n;
