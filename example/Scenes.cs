@@ -130,6 +130,7 @@ public static class Scenes
 			gui.backButton = Make ("backButton", gui.modeSelectionPanel, active: false);
 		});
 		var bus = ui.gameObject;
+		GameObject.FindWithTag ("BusCam").GetComponent<Camera> ().enabled = false;
 		var levels = bus.AddComponent<LevelManager> ();
 		levels.uiManager = ui;
 		levels.lockButtons = Enumerable.Range (3, 5).Select (i => Make ("Level" + i + " Lock", ui.lvlSelectionPanelCityToCity)).ToArray ();

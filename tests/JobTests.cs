@@ -236,6 +236,7 @@ public class JobTests : Play
 		Load ("Level2");
 		var ui = Find<GUIManager> ();
 		var passenger = GameObject.Find ("Passenger 1");
+		Assert.False (GameObject.FindWithTag ("BusCam").GetComponent<Camera> ().enabled);
 		Drive (0, 100, 3);
 		Assert.Equal (0, passenger.GetComponent<Animator> ().values ["CurrentState"]);
 		Drive (0, 100, 2);
