@@ -107,6 +107,8 @@ public class BusManager: MonoBehaviour
             {
                 this.Invoke("FadeIn", 1f);
                 this.Invoke("ShowLevelFailPanel", 3f);
+                // Below zero the countdown stops, so the fade and fail panel are queued only once.
+                timer = -1;
             }
         }
     }
@@ -234,7 +236,7 @@ public class BusManager: MonoBehaviour
     private void FadeOut()
     {
         busManager.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-        uiManager.allAudioSources.SetActive(true);
+        uiManager.allAudioSources.SetActive(PlayerPrefs.GetInt("Sound") == 1);
         // Resets the fade overlay that FadeIn's animation left showing.
         uiManager.fadeInScreen.GetComponent<CanvasGroup>().alpha = 0;
         busManager.canControl = true;
