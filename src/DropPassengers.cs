@@ -75,12 +75,11 @@ public class DropPassengers : MonoBehaviour {
 			NavigationArrow (finishStop);
 		}
 			
-		// Both flags must be set. This block runs every frame while they stay set, so the
-		// coroutines below are started again each frame until DropPassengersAtStop clears
-		// isArrived.
+		// Both flags must be set. scoreBool makes this block run on the first frame of a stop only,
+		// so the coroutines below start once; DropPassengersAtStop sets it again at the end.
 		if (BusManager.isParked == true ) 
 		{
-			if (isArrived) 
+			if (isArrived && scoreBool) 
 			{
 				// Stop N uses passengers[N-1] and opens busStations[N] and passengers[N]. BusStop7
 				// therefore needs both arrays to have at least 8 entries whenever the count is
@@ -344,8 +343,8 @@ public class DropPassengers : MonoBehaviour {
 
 		}
 
-		// Clearing isArrived ends the per-frame stop handling in Update. scoreBool is re-armed for
-		// the next stop.
+		// Clearing isArrived lets BusManager's countdown run again. scoreBool is re-armed for the
+		// next stop.
 		scoreBool = true;
 		isArrived = false;
 	}
