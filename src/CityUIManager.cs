@@ -58,8 +58,8 @@ public class CityUIManager : MonoBehaviour {
 	bool backMirrorBool;
 
 	/// <summary>
-	/// Shows only the gameplay panel and turns the audio-source group back on. Start and
-	/// OnResumeClick both end here.
+	/// Shows only the gameplay panel and turns the audio-source group back on while Sound is on.
+	/// Start and OnResumeClick both end here.
 	/// </summary>
 	void OnStartGame()
 	{
@@ -68,7 +68,7 @@ public class CityUIManager : MonoBehaviour {
 		lvlFailPanel.SetActive (false);
 		lvlCompletePanel.SetActive (false);
 		loadingPanel.SetActive (false);
-		allAudioSources.SetActive (true);
+		allAudioSources.SetActive (PlayerPrefs.GetInt ("Sound") == 1);
 	}
 
 	void Start () 

@@ -75,8 +75,8 @@ public class GUIManager : MonoBehaviour {
 	}
 		
 	/// <summary>
-	/// Shows only the gameplay panel, re-enables the audio group and clears the pause flag. Both
-	/// Start and resume end here.
+	/// Shows only the gameplay panel, turns the audio group on only while Sound is on and clears
+	/// the pause flag. Both Start and resume end here.
 	/// </summary>
 	void OnStartGame()
 	{
@@ -86,7 +86,7 @@ public class GUIManager : MonoBehaviour {
 		lvlFailPanel.SetActive (false);
 		lvlCompletePanel.SetActive (false);
 		loadingPanel.SetActive (false);
-		allAudioSources.SetActive (true);
+		allAudioSources.SetActive (PlayerPrefs.GetInt ("Sound") == 1);
 		GameController.isPaused = false;
 
 	}
