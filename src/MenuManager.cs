@@ -728,8 +728,8 @@ public class MenuManager : MonoBehaviour
 			audioManagerForSound.Play ();
 		}
 
-		// Kills the process outright, so nothing runs after this call.
-		System.Diagnostics.Process.GetCurrentProcess().Kill();
+		// Quitting this way saves PlayerPrefs before the game closes.
+		Application.Quit ();
 	}
 
 

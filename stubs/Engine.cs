@@ -374,6 +374,12 @@ namespace UnityEngine
 			Engine.Load (index);
 		}
 
+		/// <summary>Ends the program, as the game closing does.</summary>
+		public static void Quit ()
+		{
+			Environment.Exit (0);
+		}
+
 		/// <summary>Opens nothing: writes the address to the console.</summary>
 		public static void OpenURL (string url)
 		{
