@@ -189,6 +189,7 @@ public class JobTests : Play
 	{
 		Load (scene);
 		var ui = UI;
+		Assert.False (ui.allAudioSources.activeSelf);
 		Click ("OnPauseClick");
 		Wait (0.02f);
 		string clock = Clock (ui);
@@ -198,7 +199,7 @@ public class JobTests : Play
 		Assert.Equal (1, Ads);
 		Click ("OnResumeClick");
 		Wait (2);
-		Assert.True (ui.gamePlayPanel.activeSelf && !ui.pauseMenuPanel.activeSelf);
+		Assert.True (ui.gamePlayPanel.activeSelf && !ui.pauseMenuPanel.activeSelf && !ui.allAudioSources.activeSelf);
 		Assert.Equal (scene == "Free Ride", clock == Clock (ui));
 		var bus = Find<RCC_CarControllerV3> ();
 		Click ("OnRestartClick");
@@ -294,6 +295,7 @@ public class JobTests : Play
 		Assert.False (ui.lvlFailPanel.activeSelf);
 		Wait (2.1f);
 		Assert.True (ui.lvlFailPanel.activeSelf && !ui.gamePlayPanel.activeSelf);
+		Assert.Equal (1, Ads);
 	}
 
 	[Fact]
@@ -311,17 +313,20 @@ public class JobTests : Play
 		Assert.True (drop.busStations [1].activeSelf && drop.passengers [1].route.activeSelf && !stop.route.activeSelf);
 		Assert.True (GameObject.FindWithTag ("BusCam") != null && GameObject.FindWithTag ("MainCamera") == null);
 		Assert.True (stop.frontDoorPassengers [0].activeSelf && !stop.frontDoorPassengers [1].activeSelf);
+		var dropped = stop.frontDoorPassengers [0].transform.position;
 		Wait (1);
 		Assert.NotEqual (waiting, stop.busStopPassengers [0].transform.position);
 		Assert.True (stop.frontDoorPassengers [1].activeSelf && !stop.backDoorPassengers [0].activeSelf);
 		Wait (1);
 		Assert.True (stop.backDoorPassengers [0].activeSelf);
 		Wait (1);
+		Assert.Equal (dropped, stop.frontDoorPassengers [0].transform.position);
 		Assert.Equal ("default", ui.fadeInScreen.GetComponent<Animation> ().played);
 		Drive (0, 0, 5);
 		Assert.Equal (20, Find<RCC_CarControllerV3> ().transform.position.x);
 		Wait (5);
 		Assert.Equal ("170", ui.cashText.text);
+		Assert.False (ui.allAudioSources.activeSelf);
 		Drive (20, 200, 1);
 		Assert.Equal (new[] { "200", "12" }, new[] { ui.cashText.text, ui.noOfPassengerPickedText.text });
 		Assert.True (drop.finishStop.activeSelf && drop.finishRoute.activeSelf);
