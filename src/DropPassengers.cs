@@ -25,6 +25,7 @@ public class DropPassengers : MonoBehaviour {
 	public static int cashRecived;
 
 	bool firstStop;
+	bool levelFinished;
 
 	void Start () 
 	{
@@ -290,12 +291,12 @@ public class DropPassengers : MonoBehaviour {
 			}
 		}
 
-		// The flag is cleared at once so Finish starts only one time. The complete screen appears
-		// 7 seconds later.
-		if (BusManager.isFinished) 
+		// levelFinished makes Finish start only one time; BusManager.isFinished stays set so the
+		// countdown holds. The complete screen appears 7 seconds later.
+		if (BusManager.isFinished && !levelFinished) 
 		{
 			StartCoroutine ("Finish");
-			BusManager.isFinished = false;
+			levelFinished = true;
 			Invoke ("LevelComplete", 7f);
 		}
 			

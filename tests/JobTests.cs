@@ -341,13 +341,14 @@ public class JobTests : Play
 		var passengers = Find<DropPassengers> ().finishPassengers;
 		ParkAtEveryStop (2);
 		Drive (0, 300, 1);
+		string clock = Clock (ui);
 		Assert.Equal (1, PlayerPrefs.GetInt ("CityLevel2Unlocked"));
 		Assert.True (passengers [0].activeSelf && !passengers [1].activeSelf);
 		Wait (6.8f);
 		Assert.True (passengers [2].activeSelf && !ui.lvlCompletePanel.activeSelf);
 		Wait (0.3f);
 		Assert.True (ui.lvlCompletePanel.activeSelf);
-		Assert.Equal (new[] { "200", "12" }, new[] { ui.finalCashText.text, ui.finalPassengers.text });
+		Assert.Equal (new[] { "200", "12", clock }, new[] { ui.finalCashText.text, ui.finalPassengers.text, Clock (ui) });
 	}
 
 	[Fact]
