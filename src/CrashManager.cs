@@ -28,8 +28,8 @@ public class CrashManager : MonoBehaviour {
 	{
 		// Stop, parking and finish triggers and the object named "Player Sensor" are not crashes
 		// and are ignored.
-		if(col.gameObject.tag.ToString().CompareTo("PassengerStop")==0 || col.gameObject.tag.ToString().CompareTo("WrongParking")==0 || col.gameObject.tag.ToString().CompareTo("RightParking")==0 ||col.gameObject.name.ToString().CompareTo("Player Sensor")==0
-			|| col.gameObject.tag.ToString().CompareTo("Finish")==0)
+		if(col.gameObject.tag.CompareTo("PassengerStop")==0 || col.gameObject.tag.CompareTo("WrongParking")==0 || col.gameObject.tag.CompareTo("RightParking")==0 ||col.gameObject.name.CompareTo("Player Sensor")==0
+			|| col.gameObject.tag.CompareTo("Finish")==0)
 		{
 			
 		}
