@@ -15,7 +15,7 @@ public class MoveToBus : MonoBehaviour
 	public float speed;
 	RCC_CarControllerV3 carManager;
 	GameObject fadeInScreen;
-	bool testControls;
+	bool isBoarding;
 
 
 	void Start()
@@ -34,14 +34,14 @@ public class MoveToBus : MonoBehaviour
 
 	void Update()
 	{
-		// testControls makes this run once, even if isParked stays true.
-		if(GameController.isParked && !testControls)
+		// isBoarding makes this run once, even if isParked stays true.
+		if(GameController.isParked && !isBoarding)
 		{
 			GetComponent<splineMove> ().enabled = true;
 
 			anim.SetInteger ("CurrentState", 1);
 
-			testControls = true;
+			isBoarding = true;
 
 			// Both cameras are found by tag, so each scene needs one object tagged MainCamera and
 			// one tagged BusCam.
